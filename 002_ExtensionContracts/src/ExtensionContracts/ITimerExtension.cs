@@ -1,0 +1,13 @@
+using System;
+
+namespace Timer.ExtensionContracts
+{
+    public interface ITimerExtension
+    {
+        String ExtensionName { get; }
+
+        void TickEvent(object sender, EventArgs e);
+
+        void menuBtn_Click(object sender, EventArgs e);
+    }
+}

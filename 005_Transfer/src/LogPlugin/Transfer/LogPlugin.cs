@@ -1,0 +1,76 @@
+using System;
+using System.ComponentModel.Composition;
+using System.IO;
+using System.Reflection;
+using Timer.ExtensionContracts;
+
+namespace LogPlugin
+{
+	[Export(typeof(ILogExtension))]
+	public class LogPlugin : ILogExtension
+	{
+		protected LogLevel logLevel = LogLevel.NONE;
+		protected string logFile = null;
+
+		public LogPlugin()
+		{
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+			path = path.Replace(@"file:\", "");
+
+			bool exists = Directory.Exists(path);
+			if (!exists) return;
+
+			string file = Path.Combine(path, "log.txt");
+
+			exists = File.Exists(file);
+			if (!exists) File.Create(file).Dispose();
+
+			exists = File.Exists(file);
+			if (exists) logFile = file;
+		}
+
+		protected void Write(string msg)
+		{
+			if (logFile == null) return;
+			StreamWriter w = File.AppendText(logFile);
+			w.WriteLine(DateTime.Now.ToString("yyyyMMdd_HHmmss") + ": " + msg);
+			w.Close();
+			w.Dispose();
+		}
+
+		protected string ExceptionToString(Exception ex)
+		{
+			return ex.Message;
+		}
+
+		public void SetLogLevel(LogLevel logLevel)
+		{
+		    this.logLevel = logLevel;
+		}
+
+		public void LogError(string msg, Exception ex)
+		{
+			if (logLevel >= LogLevel.ERROR) Write("Error: " + msg + " - " + ExceptionToString(ex));
+		}
+
+		public void LogWarning(string msg)
+		{
+			if (logLevel >= LogLevel.WARNING) Write("Warning: " + msg);
+		}
+
+		public void LogInfo(string msg)
+		{
+			if (logLevel >= LogLevel.INFO) Write("Info: " + msg);
+		}
+
+		public void LogVerbose(string msg)
+		{
+			if (logLevel >= LogLevel.VERBOSE) Write("Verbose: " + msg);
+		}
+
+		public void LogDebug(string msg)
+		{
+			if (logLevel >= LogLevel.DEBUG) Write("Debug: " + msg);
+		}
+	}
+}

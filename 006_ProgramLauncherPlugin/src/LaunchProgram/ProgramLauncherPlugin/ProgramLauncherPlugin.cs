@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Forms;
+using System.ComponentModel.Composition;
+using Timer.ExtensionContracts;
+using System.Diagnostics;
+namespace ProgramLauncherPlugin
+{
+ [Export(typeof(ITimerExtension))]
+ public class ProgramLauncherPlugin : ITimerExtension
+ {
+  public DateTime ShutDownTime { get; set; }
+  protected bool ShutDownActive { get; set; }
+  protected bool ProgramLaunched { get; set; }
+  protected string ProgramPath { get; set; }
+  public string ExtensionName
+  {
+   get
+   {
+    return "Launch Program";
+   }
+  }
+  public void TickEvent(object sender, System.EventArgs e)
+  {
+   if (ProgramLaunched == true) return;
+   if (DateTime.Now >= ShutDownTime && ShutDownActive == true)
+   {
+    if (string.IsNullOrEmpty(ProgramPath)) return;
+     ProcessStartInfo startInfo = new ProcessStartInfo(ProgramPath);
+     Process.Start(startInfo);
+     ProgramLaunched = true;
+   }
+  }
+  public void menuBtn_Click(object sender, EventArgs e)
+  {
+      FrmProgramLauncherPluginConfig frmConfig = new FrmProgramLauncherPluginConfig();
+      frmConfig.ProgramPath = this.ProgramPath;
+      if(frmConfig.ShowDialog()==DialogResult.OK)
+      {
+       this.ShutDownActive = true;
+       this.ShutDownTime = frmConfig.ProgramLaunchTime;
+       this.ProgramPath = frmConfig.ProgramPath;
+      }
+  }
+ }
+}
