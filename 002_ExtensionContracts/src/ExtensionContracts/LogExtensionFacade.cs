@@ -39,7 +39,7 @@ namespace Timer.ExtensionContracts
             try
             {
                 var catalog = new AggregateCatalog(); // directories will be added to this catalog
-                string extensionsFolder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase), "Extensions"); // note that all plugins must be in the extensions folder
+                string extensionsFolder = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath), "Extensions"); // note that all plugins must be in the extensions folder
                 extensionsFolder = extensionsFolder.Replace(@"file:\", ""); // remove this prefix due to code of directory exists function - sometimes the execution folder is prefixed by "file://"
                 if (!Directory.Exists(extensionsFolder)) // if no extensions dir exists, break function
                 {

@@ -9,12 +9,12 @@ namespace LogPlugin
 	[Export(typeof(ILogExtension))]
 	public class LogPlugin : ILogExtension
 	{
-		protected LogLevel logLevel = LogLevel.NONE;
+		protected LogLevel logLevel = LogLevel.None;
 		protected string logFile = null;
 
 		public LogPlugin()
 		{
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+			string path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 			path = path.Replace(@"file:\", "");
 
 			bool exists = Directory.Exists(path);
@@ -50,27 +50,27 @@ namespace LogPlugin
 
 		public void LogError(string msg, Exception ex)
 		{
-			if (logLevel >= LogLevel.ERROR) Write("Error: " + msg + " - " + ExceptionToString(ex));
+			if (logLevel >= LogLevel.Error) Write("Error: " + msg + " - " + ExceptionToString(ex));
 		}
 
 		public void LogWarning(string msg)
 		{
-			if (logLevel >= LogLevel.WARNING) Write("Warning: " + msg);
+			if (logLevel >= LogLevel.Warning) Write("Warning: " + msg);
 		}
 
 		public void LogInfo(string msg)
 		{
-			if (logLevel >= LogLevel.INFO) Write("Info: " + msg);
+			if (logLevel >= LogLevel.Info) Write("Info: " + msg);
 		}
 
 		public void LogVerbose(string msg)
 		{
-			if (logLevel >= LogLevel.VERBOSE) Write("Verbose: " + msg);
+			if (logLevel >= LogLevel.Verbose) Write("Verbose: " + msg);
 		}
 
 		public void LogDebug(string msg)
 		{
-			if (logLevel >= LogLevel.DEBUG) Write("Debug: " + msg);
+			if (logLevel >= LogLevel.Debug) Write("Debug: " + msg);
 		}
 	}
 }

@@ -39,6 +39,7 @@ namespace ProgramLauncherPlugin
        this.ShutDownActive = true;
        this.ShutDownTime = frmConfig.ProgramLaunchTime;
        this.ProgramPath = frmConfig.ProgramPath;
+       this.ProgramLaunched = false;
       }
   }
  }
