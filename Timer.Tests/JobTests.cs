@@ -164,14 +164,19 @@ namespace Timer.Tests
             File.Delete(mark);
             File.WriteAllText(script, "#!/bin/sh\necho launched >> '" + mark + "'\n");
             Process.Start("chmod", "+x " + script).WaitForExit();
+            string log = Path.Combine(Bin, "Extensions", "log.txt");
+            LogExtensionFacade.Instance.SetLogLevel(LogLevel.Info);
+            int before = Lines(log);
             using (var form = new MainForm())
             {
-                foreach (string path in new[] { script, script, "" })
+                // a path that can't be started is logged once, and the clock goes on
+                foreach (string path in new[] { script, script, "", Path.Combine(Temp, "missing") })
                 {
                     Choose(form, "Launch Program", dialog => Find<TextBox>(dialog).Single().Text = path);
                     Wait(() => false, 2.5);
                 }
                 Assert.Equal(2, Lines(mark));
+                Assert.Single(File.ReadAllLines(log).Skip(before), line => line.Contains("Error: Could not launch"));
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel.Composition;
 using Timer.ExtensionContracts;
 using System.Diagnostics;
+using System.ComponentModel;
 namespace ProgramLauncherPlugin
 {
  [Export(typeof(ITimerExtension))]
@@ -26,8 +27,15 @@ namespace ProgramLauncherPlugin
    {
     if (string.IsNullOrEmpty(ProgramPath)) return;
      ProcessStartInfo startInfo = new ProcessStartInfo(ProgramPath);
-     Process.Start(startInfo);
      ProgramLaunched = true;
+     try
+     {
+      Process.Start(startInfo);
+     }
+     catch (Win32Exception ex)
+     {
+      LogExtensionFacade.Instance.LogError("Could not launch " + ProgramPath, ex);
+     }
    }
   }
   public void menuBtn_Click(object sender, EventArgs e)
