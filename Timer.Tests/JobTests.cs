@@ -17,6 +17,7 @@ namespace Timer.Tests
         static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath);
         static readonly string Temp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "timer-tests")).FullName;
         static readonly string CmdLog = Path.Combine(Temp, "cmd.log");
+        static readonly string Log = Path.Combine(Bin, "Extensions", "log.txt");
 
         static JobTests()
         {
@@ -83,13 +84,12 @@ namespace Timer.Tests
         [Fact]
         public void LogWritesLinesAtOrUnderTheLevelSet()
         {
-            string log = Path.Combine(Bin, "Extensions", "log.txt");
-            int before = Lines(log);
+            int before = Lines(Log);
             LogExtensionFacade.Instance.SetLogLevel(LogLevel.Warning);
             LogExtensionFacade.Instance.LogError("disk full", new Exception("no space"));
             LogExtensionFacade.Instance.LogWarning("low memory");
             LogExtensionFacade.Instance.LogInfo("started");
-            string[] lines = File.ReadAllLines(log).Skip(before).ToArray();
+            string[] lines = File.ReadAllLines(Log).Skip(before).ToArray();
             Assert.Equal(2, lines.Length);
             Assert.Matches(@"^\d{8}_\d{6}: Error: disk full - no space$", lines[0]);
             Assert.Matches(@"^\d{8}_\d{6}: Warning: low memory$", lines[1]);
@@ -164,9 +164,8 @@ namespace Timer.Tests
             File.Delete(mark);
             File.WriteAllText(script, "#!/bin/sh\necho launched >> '" + mark + "'\n");
             Process.Start("chmod", "+x " + script).WaitForExit();
-            string log = Path.Combine(Bin, "Extensions", "log.txt");
             LogExtensionFacade.Instance.SetLogLevel(LogLevel.Info);
-            int before = Lines(log);
+            int before = Lines(Log);
             using (var form = new MainForm())
             {
                 // a path that can't be started is logged once, and the clock goes on
@@ -176,7 +175,7 @@ namespace Timer.Tests
                     Wait(() => false, 2.5);
                 }
                 Assert.Equal(2, Lines(mark));
-                Assert.Single(File.ReadAllLines(log).Skip(before), line => line.Contains("Error: Could not launch"));
+                Assert.Single(File.ReadAllLines(Log).Skip(before), line => line.Contains("Error: Could not launch"));
             }
         }
     }
