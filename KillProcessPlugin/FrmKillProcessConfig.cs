@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace ProgramLauncherPlugin {
+namespace KillProcessPlugin {
     public class FrmKillProcessConfig : Form {
         private TextBox txtProcessID = new TextBox();
         private DateTimePicker dtpKillTime = new DateTimePicker();
@@ -25,7 +25,7 @@ namespace ProgramLauncherPlugin {
             get { return txtProcessID.Text; }
             set { txtProcessID.Text = value; }
         }
-        public DateTime ProgramLaunchTime {
+        public DateTime KillTime {
             get { return dtpKillTime.Value; }
         }
     }

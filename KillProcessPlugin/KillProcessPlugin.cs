@@ -4,20 +4,20 @@ using System.Diagnostics;
 using Timer.ExtensionContracts;
 using System.Windows.Forms;
 
-namespace ProgramLauncherPlugin {
+namespace KillProcessPlugin {
     [Export(typeof(ITimerExtension))]
-    public class ProgramLauncherPlugin : ITimerExtension {
+    public class KillProcessPlugin : ITimerExtension {
         private Boolean _processKilled;
-        private DateTime _shutDownTime;
+        private DateTime _killTime;
         private String _processID;
-        private Boolean _shutDownActive;
-        public DateTime ShutDownTime {
-            get { return _shutDownTime; }
-            set { _shutDownTime = value; }
+        private Boolean _killActive;
+        public DateTime KillTime {
+            get { return _killTime; }
+            set { _killTime = value; }
         }
-        protected Boolean ShutDownActive {
-            get { return _shutDownActive; }
-            set { _shutDownActive = value; }
+        protected Boolean KillActive {
+            get { return _killActive; }
+            set { _killActive = value; }
         }
         protected Boolean ProcessKilled {
             get { return _processKilled; }
@@ -37,7 +37,7 @@ namespace ProgramLauncherPlugin {
             if(ProcessKilled) {
                 return;
             }
-            if (DateTime.Now >= ShutDownTime && ShutDownActive) {
+            if (DateTime.Now >= KillTime && KillActive) {
                 if(String.IsNullOrEmpty(ProcessID)) {
                     return;
                 }
@@ -60,8 +60,8 @@ namespace ProgramLauncherPlugin {
 
             if (frm.ShowDialog() != DialogResult.OK) { return; }
 
-            ShutDownActive = true;
-            ShutDownTime = frm.ProgramLaunchTime;
+            KillActive = true;
+            KillTime = frm.KillTime;
             ProcessID = frm.ProcessID;
             ProcessKilled = false;
         
