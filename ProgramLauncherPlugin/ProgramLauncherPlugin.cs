@@ -9,8 +9,8 @@ namespace ProgramLauncherPlugin
  [Export(typeof(ITimerExtension))]
  public class ProgramLauncherPlugin : ITimerExtension
  {
-  public DateTime ShutDownTime { get; set; }
-  protected bool ShutDownActive { get; set; }
+  public DateTime ProgramLaunchTime { get; set; }
+  protected bool ProgramLaunchActive { get; set; }
   protected bool ProgramLaunched { get; set; }
   protected string ProgramPath { get; set; }
   public string ExtensionName
@@ -23,7 +23,7 @@ namespace ProgramLauncherPlugin
   public void TickEvent(object sender, System.EventArgs e)
   {
    if (ProgramLaunched == true) return;
-   if (DateTime.Now >= ShutDownTime && ShutDownActive == true)
+   if (DateTime.Now >= ProgramLaunchTime && ProgramLaunchActive == true)
    {
     if (string.IsNullOrEmpty(ProgramPath)) return;
      ProcessStartInfo startInfo = new ProcessStartInfo(ProgramPath);
@@ -44,8 +44,8 @@ namespace ProgramLauncherPlugin
       frmConfig.ProgramPath = this.ProgramPath;
       if(frmConfig.ShowDialog()==DialogResult.OK)
       {
-       this.ShutDownActive = true;
-       this.ShutDownTime = frmConfig.ProgramLaunchTime;
+       this.ProgramLaunchActive = true;
+       this.ProgramLaunchTime = frmConfig.ProgramLaunchTime;
        this.ProgramPath = frmConfig.ProgramPath;
        this.ProgramLaunched = false;
       }
