@@ -17,16 +17,13 @@ namespace LogPlugin
 			string path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 			path = path.Replace(@"file:\", "");
 
-			bool exists = Directory.Exists(path);
-			if (!exists) return;
+			if (!Directory.Exists(path)) return;
 
 			string file = Path.Combine(path, "log.txt");
 
-			exists = File.Exists(file);
-			if (!exists) File.Create(file).Dispose();
+			if (!File.Exists(file)) File.Create(file).Dispose();
 
-			exists = File.Exists(file);
-			if (exists) logFile = file;
+			if (File.Exists(file)) logFile = file;
 		}
 
 		protected void Write(string msg)
